@@ -96,8 +96,8 @@ public partial class ProjectApplication_ProjectApplicationList : System.Web.UI.P
         if (e.CommandName == "LOCK")
         {
             // CommandArgument is used directly as the project ID, not as a grid row index.
-            int iCurRow = int.Parse(e.CommandArgument.ToString());
-            QuasaLia.WAModel.Projects.Project project = projectDAL.GetModel(iCurRow);
+            int projectID = int.Parse(e.CommandArgument.ToString());
+            QuasaLia.WAModel.Projects.Project project = projectDAL.GetModel(projectID);
             project.Status = ProjectStatus.FORBIDDEN.ToString();
             projectDAL.Update(project);
             // Rebinding refreshes the row under the current status filter, so a locked project may
@@ -106,8 +106,8 @@ public partial class ProjectApplication_ProjectApplicationList : System.Web.UI.P
         }
         else if (e.CommandName == "REACTIVE")
         {
-            int iCurRow = int.Parse(e.CommandArgument.ToString());
-            QuasaLia.WAModel.Projects.Project project = projectDAL.GetModel(iCurRow);
+            int projectID = int.Parse(e.CommandArgument.ToString());
+            QuasaLia.WAModel.Projects.Project project = projectDAL.GetModel(projectID);
             // Restore rule: before the deadline the project goes back to fundraising. After it,
             // the project succeeds only if funds raised reach the goal. For example, a goal of
             // 10000 with 12000 raised gives SUCCESSFUL, and 9000 raised gives FAILED.
@@ -115,7 +115,7 @@ public partial class ProjectApplication_ProjectApplicationList : System.Web.UI.P
             {
                 project.Status = ProjectStatus.FUNDRAISING.ToString();
             }
-            else if (project.Goal <= projectDAL.GetProjectViewModelByProjectID(iCurRow)[0].TotalBackAmount && project.Goal != null)
+            else if (project.Goal <= projectDAL.GetProjectViewModelByProjectID(projectID)[0].TotalBackAmount && project.Goal != null)
             {
                 project.Status = ProjectStatus.SUCCESSFUL.ToString();
             }
@@ -129,13 +129,13 @@ public partial class ProjectApplication_ProjectApplicationList : System.Web.UI.P
         else if (e.CommandName == "CANCEL")
         {
             // CANCEL restores the project by the same deadline and funds rules as REACTIVE.
-            int iCurRow = int.Parse(e.CommandArgument.ToString());
-            QuasaLia.WAModel.Projects.Project project = projectDAL.GetModel(iCurRow);
+            int projectID = int.Parse(e.CommandArgument.ToString());
+            QuasaLia.WAModel.Projects.Project project = projectDAL.GetModel(projectID);
             if (project.DueDate >= DateTime.Now)
             {
                 project.Status = ProjectStatus.FUNDRAISING.ToString();
             }
-            else if (project.Goal <= projectDAL.GetProjectViewModelByProjectID(iCurRow)[0].TotalBackAmount && project.Goal != null)
+            else if (project.Goal <= projectDAL.GetProjectViewModelByProjectID(projectID)[0].TotalBackAmount && project.Goal != null)
             {
                 project.Status = ProjectStatus.SUCCESSFUL.ToString();
             }
